@@ -88,9 +88,9 @@ public static class Scene
         Unload = Car.xieHuoPosCtrl = unload.AddComponent<XieHuoPosCtrl>();
         Car.TaiDiaoAnimator = Crane.transform.GetChild(1).gameObject.AddComponent<Animator>();
 
-        var hamals = Make("Hamals", Crane.transform, -2.5f, 2.5f);
+        var hamals = Make("Hamals", Crane.transform, -1.5f, 3.5f);
         hamals.SetActive(false);
-        var hamal = Make("Hamal", hamals.transform, -2.5f, 2.5f, "Hamal");
+        var hamal = Make("Hamal", hamals.transform, -1.5f, 3.5f, "Hamal");
         Hamal = hamal.AddComponent<HamalCtrl>();
         hamal.AddComponent<Animator>();
         var agent = hamal.AddComponent<NavMeshAgent>();
@@ -99,13 +99,13 @@ public static class Scene
         Collide(hamal, 0.4f);
         Hamal.pos1 = unload.transform;
         Hamal.pos2 = Yard.transform.Find("YJCInto");
-        Hamal.JsPos = Make("JsPos", hamal.transform, -2.5f, 2.5f).transform;
+        Hamal.JsPos = Make("JsPos", hamal.transform, -1.5f, 3.5f).transform;
         Hamal.JsPos.localPosition = Vector3.up;
         Hamal.xieHuoPosCtrl = Unload;
         Hamal.yeJinChangCtrl = Yard;
-        var price = Make("Panel", Make("UI_3D_Price", hamal.transform, -2.5f, 2.5f).transform, -2.5f, 2.5f).transform;
-        Make("txtCount", price, -2.5f, 2.5f).AddComponent<Text>().text = Hamal.needJKCount + "";
-        Make("txtLv", price, -2.5f, 2.5f).AddComponent<Text>();
+        var price = Make("Panel", Make("UI_3D_Price", hamal.transform, -1.5f, 3.5f).transform, -1.5f, 3.5f).transform;
+        Make("txtCount", price, -1.5f, 3.5f).AddComponent<Text>().text = Hamal.needJKCount + "";
+        Make("txtLv", price, -1.5f, 3.5f).AddComponent<Text>();
     }
 
     /// <summary>Steers the joystick toward (x, z) until the player stands within 0.2 of it, or for 30 s at most.</summary>
