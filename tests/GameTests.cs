@@ -84,6 +84,7 @@ public class GameTests
         Scene.Wait(0.5f);
         Assert.InRange(Scene.Player.transform.position.x, 0.9f, 1.1f);
         Assert.Equal(PlayerState.walk, Scene.Player.playerState);
+        Assert.Equal("walk", Scene.Player.GetComponent<Animator>().LastState);
         Assert.False(Scene.Panel.NewPlayerUI.activeSelf);
         Scene.Joystick.Move(0, 0);
         Scene.Wait(0.1f);
@@ -129,6 +130,7 @@ public class GameTests
     {
         Start(Saved(crane: 1));
         Assert.True(Until(() => Scene.Unload.JSKList.Count == 5, 10));
+        Assert.Equal("DB", Scene.Car.TaiDiaoAnimator.LastState);
         Scene.Wait(1);
         Assert.Equal(5, Scene.Unload.JSKList.Count);
     }
