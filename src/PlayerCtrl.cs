@@ -56,7 +56,9 @@ namespace GALMEFEN
             firestiIsJSK = true;
             animator = GetComponent<Animator>();
             playerState = PlayerState.idle;
+            joystick.onMoveStart.RemoveListener(ChangeAnimatorToWalkOrBack);
             joystick.onMoveStart.AddListener(ChangeAnimatorToWalkOrBack);
+            joystick.onMoveEnd.RemoveListener(ChangeAnimatorToIdle);
             joystick.onMoveEnd.AddListener(ChangeAnimatorToIdle);
             joystick.tmSpeed = speed;
             rigid = GetComponent<Rigidbody>();
