@@ -34,7 +34,7 @@ namespace GALMEFEN
         [SerializeField] HamalCtrl hamalCtrl;
         private float speed =2.4f;
         private Animator animator;
-        private bool firestiIsJSK;
+        private bool firstIsJSK;
         private Ray ray;
         private RaycastHit hit;
         private Vector3 v3 = Vector3.zero;
@@ -42,7 +42,7 @@ namespace GALMEFEN
         public Transform maxTra;
         private Transform cameraTra;
         private Vector3 endV3;
-        private Vector3 offect = new Vector3(0, 7.17f, -5.3f);
+        private Vector3 offset = new Vector3(0, 7.17f, -5.3f);
         public void Init()
         {
             // The real setup runs 0.1 s later.
@@ -53,7 +53,7 @@ namespace GALMEFEN
         {
              cameraTra = Camera.main.transform;
             gameObject.SetActive(true);
-            firestiIsJSK = true;
+            firstIsJSK = true;
             animator = GetComponent<Animator>();
             playerState = PlayerState.idle;
             joystick.onMoveStart.RemoveListener(ChangeAnimatorToWalkOrBack);
@@ -108,7 +108,7 @@ namespace GALMEFEN
 
         void LateUpdate()
         {
-            endV3 = transform.position + offect;
+            endV3 = transform.position + offset;
             // A factor of 0.5 per frame halves the remaining camera gap each frame.
             cameraTra.position = Vector3.Lerp(cameraTra.position, endV3, 0.5f);
         }
