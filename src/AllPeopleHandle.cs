@@ -90,7 +90,7 @@ namespace GALMEFEN
 			// number of people.
 			for (int i = 0; i < usePeopleDic.Count; i++)
 			{
-				usePeopleDic.Values.ElementAt(i).Updata();
+				usePeopleDic.Values.ElementAt(i).Update();
 			}
 		}
 

@@ -70,14 +70,14 @@ namespace GALMEFEN
 
 		private void __AddEvent()
 		{
-			MainManager.Instance.RegisterUpdate(__Updata);
+			MainManager.Instance.RegisterUpdate(__Update);
 		}
 
-		private void __Updata()
+		private void __Update()
 		{
 			for (int i = 0; i < useSingleTipCtrlList.Count; i++)
 			{
-				useSingleTipCtrlList[i].Updata();
+				useSingleTipCtrlList[i].Update();
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace GALMEFEN
 			// ones.
 			useSingleTipCtrlList.Clear();
 			noUseSingleTipCtrlList.Clear();
-			MainManager.Instance.UnregisterUpdate(__Updata);
+			MainManager.Instance.UnregisterUpdate(__Update);
 		}
 
 		#endregion

@@ -30,7 +30,7 @@ namespace GALMEFEN
             MainManager.Instance.IntoUsePeopleDic(m_Obj, this);
         }
 
-        public void Updata()
+        public void Update()
         {
             if (step == 1)
             {

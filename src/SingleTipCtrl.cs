@@ -31,7 +31,7 @@ namespace GALMEFEN
             m_Obj.SetActive(true);
         }
 
-        public void Updata()
+        public void Update()
         {
             m_Obj.transform.position = target.position + pos;
             time -= Time.deltaTime;
