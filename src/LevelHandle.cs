@@ -56,9 +56,9 @@ namespace GALMEFEN
 			__ToWin(bo);
 		}
 
-		public void ToFalied()
+		public void ToFailed()
 		{
-			__ToFalied();
+			__ToFailed();
 		}
 
 		public void Reset()
@@ -114,7 +114,7 @@ namespace GALMEFEN
 		{
 		}
 
-		private void __ToFalied()
+		private void __ToFailed()
 		{
 		}
 
