@@ -46,37 +46,37 @@ namespace GALMEFEN
 			dormCtrls = new List<DormCtrl>();
 			diaoBiCtrls = new List<DiaoBiCtrl>();
 			// Scene lookups by path; a renamed object makes Find return null and Init throws.
-			Transform transform = GameObject.Find("AllBuilding/YeJinChangList").transform;
-			for (int i = 0; i < transform.childCount; i++)
+			Transform yeJinChangParent = GameObject.Find("AllBuilding/YeJinChangList").transform;
+			for (int i = 0; i < yeJinChangParent.childCount; i++)
 			{
-				yeJinChangCtrls.Add(transform.GetChild(i).GetComponent<YeJinChangCtrl>());
+				yeJinChangCtrls.Add(yeJinChangParent.GetChild(i).GetComponent<YeJinChangCtrl>());
 				// Each building inits in hierarchy order, and the order of these lists follows it.
-				transform.GetChild(i).GetComponent<YeJinChangCtrl>().Init();
+				yeJinChangParent.GetChild(i).GetComponent<YeJinChangCtrl>().Init();
 			}
 
 			newPlayerJKPosCtrl = GameObject.Find("AllBuilding/NewPlayerJKPos").GetComponent<NewPlayerJKPosCtrl>();
 			// Runs after the mills and before canteens; keep that order if either depends on the
 			// other.
 			newPlayerJKPosCtrl.Init();
-			Transform transform2 = GameObject.Find("AllBuilding/CanTingList").transform;
-			for (int i = 0; i < transform2.childCount; i++)
+			Transform canTingParent = GameObject.Find("AllBuilding/CanTingList").transform;
+			for (int i = 0; i < canTingParent.childCount; i++)
 			{
-				canTingCtrls.Add(transform2.GetChild(i).GetComponent<CanTingCtrl>());
-				transform2.GetChild(i).GetComponent<CanTingCtrl>().Init();
+				canTingCtrls.Add(canTingParent.GetChild(i).GetComponent<CanTingCtrl>());
+				canTingParent.GetChild(i).GetComponent<CanTingCtrl>().Init();
 			}
 
-			Transform transform3 = GameObject.Find("AllBuilding/Dorms").transform;
-			for (int i = 0; i < transform3.childCount; i++)
+			Transform dormParent = GameObject.Find("AllBuilding/Dorms").transform;
+			for (int i = 0; i < dormParent.childCount; i++)
 			{
-				dormCtrls.Add(transform3.GetChild(i).GetComponent<DormCtrl>());
-				transform3.GetChild(i).GetComponent<DormCtrl>().Init();
+				dormCtrls.Add(dormParent.GetChild(i).GetComponent<DormCtrl>());
+				dormParent.GetChild(i).GetComponent<DormCtrl>().Init();
 			}
 
-			Transform transform4 = GameObject.Find("AllBuilding/DBs").transform;
-			for (int i = 0; i < transform4.childCount; i++)
+			Transform diaoBiParent = GameObject.Find("AllBuilding/DBs").transform;
+			for (int i = 0; i < diaoBiParent.childCount; i++)
 			{
-				diaoBiCtrls.Add(transform4.GetChild(i).GetComponent<DiaoBiCtrl>());
-				transform4.GetChild(i).GetComponent<DiaoBiCtrl>().Init();
+				diaoBiCtrls.Add(diaoBiParent.GetChild(i).GetComponent<DiaoBiCtrl>());
+				diaoBiParent.GetChild(i).GetComponent<DiaoBiCtrl>().Init();
 			}
 		}
 
@@ -94,7 +94,6 @@ namespace GALMEFEN
 		/// </summary>
 		private CanTingCtrl __GetCanTing()
 		{
-			CanTingCtrl result = null;
 			for (int i = 0; i < canTingCtrls.Count; i++)
 			{
 				if (canTingCtrls[i].HaveEmptySeat())
@@ -103,7 +102,7 @@ namespace GALMEFEN
 				}
 			}
 
-			return result;
+			return null;
 		}
 
 		#endregion
