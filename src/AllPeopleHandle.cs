@@ -63,7 +63,7 @@ namespace GALMEFEN
 			MainManager.Instance.RegisterUpdate(__Update);
 		}
 
-		private SinglePeopleCtrl __CreatePeople(Vector3 vector3, Transform parent, BuildingBaseCtrl buildingBaseCtrl,
+		private SinglePeopleCtrl __CreatePeople(Vector3 pos, Transform parent, BuildingBaseCtrl buildingBaseCtrl,
 			DormCtrl dorm)
 		{
 			SinglePeopleCtrl singlePeopleCtrl;
@@ -80,7 +80,7 @@ namespace GALMEFEN
 
 			// Registering in usePeopleDic is left to the controller; creating alone does not make
 			// it tick.
-			singlePeopleCtrl.CreatePeopleObj(vector3, parent, buildingBaseCtrl, dorm);
+			singlePeopleCtrl.CreatePeopleObj(pos, parent, buildingBaseCtrl, dorm);
 			return singlePeopleCtrl;
 		}
 
@@ -96,10 +96,9 @@ namespace GALMEFEN
 
 		private SinglePeopleCtrl __GetSinglePeopleCtrl(GameObject obj)
 		{
-			SinglePeopleCtrl value = null;
 			// A missing key leaves value null, reported as an error but still returned to the
 			// caller.
-			usePeopleDic.TryGetValue(obj, out value);
+			usePeopleDic.TryGetValue(obj, out SinglePeopleCtrl value);
 			if (value == null)
 			{
 				Debug.LogError("此对象不在人类使用对象池");
