@@ -38,8 +38,8 @@ namespace GALMEFEN
                 //新手指引，给予10个JK 搬运
                 for (int i = 0; i < 10; i++)
                 {
-                    GameObject JSK = PoolManager.Pools["ObjPool"].Spawn("JK").gameObject;
-                    AddJSK(JSK);
+                    GameObject JK = PoolManager.Pools["ObjPool"].Spawn("JK").gameObject;
+                    AddJK(JK);
                 }
             }
             else
@@ -70,7 +70,7 @@ namespace GALMEFEN
         /// A block joins JKList only after its 0.2 s move, so ReduceJK cannot hand it out
         /// mid-flight.
         /// </summary>
-        public void AddJSK(GameObject jk)
+        public void AddJK(GameObject jk)
         {
             jk.transform.parent = transform;
             jk.transform.DOMove(GetPos(), 0.2f).OnComplete(() =>
