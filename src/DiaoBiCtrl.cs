@@ -38,7 +38,7 @@ namespace GALMEFEN
                 carCtrl.Init();
             }
             //每秒检测是否开启工头
-            InvokeRepeating("HamalCtrl",0.1f, 1);
+            InvokeRepeating("CheckHamal",0.1f, 1);
         }
 
 
@@ -47,7 +47,7 @@ namespace GALMEFEN
         /// level 0, it shows child 3, starts its worker and cancels the polling, so the worker is
         /// started once.
         /// </summary>
-        void HamalCtrl()
+        void CheckHamal()
         {
             if (Lv > 0) {
                 if (!transform.GetChild(3).gameObject.activeInHierarchy) {
@@ -55,7 +55,7 @@ namespace GALMEFEN
                         this.transform.GetChild(3).gameObject.SetActive( true);
 
                         this.transform.GetChild(3).GetChild(0).GetComponent<HamalCtrl>().Init();
-                        CancelInvoke("HamalCtrl");
+                        CancelInvoke("CheckHamal");
                     }
                 }
             }
